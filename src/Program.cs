@@ -377,7 +377,8 @@ namespace Verifier18
                 tot += dis * DistCost;
             }
 
-            Console.WriteLine("Route Vehicle " + NumV + " ok");
+            if (ok) System.Console.WriteLine("Route Vehicle " + NumV + " ok");
+            else System.Console.WriteLine("Route Vehicle " + NumV + " NOT ok");
 
             // CHECH THAT THERE IS NO OVERLAPPED ACCESS TO THE RECHARGER 
             Console.WriteLine("Checking Schedule of Recharging plugs at stations");

@@ -82,6 +82,13 @@ namespace Verifier18.Tests
         }
 
         [Fact]
+        public void ErrorInLastVehicleMakesItsRouteNotOk()
+        {
+            string output = RunChanged(false, "2;3;0;10;", "2;3;0;11;");
+            Assert.Contains("Error vehicle 2 distance between 3 and 0 (10 11)\nRoute Vehicle 2 NOT ok\n", output);
+        }
+
+        [Fact]
         public void PlugScheduleIsListedPerStationAndPlug()
         {
             Assert.Contains("Checking Schedule of Recharging plugs at stations\nStation 4\n"
