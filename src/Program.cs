@@ -215,7 +215,7 @@ namespace Verifier18
                 if (NodiRoute.Count() == 0)
                 {
                     Console.Write("Vehicle " + (k + 1) + " not  used ...");
-                    break;
+                    continue;
                 }
 
                 // Every route is expected to leave node 0, so the first arc's origin must be 0.
@@ -349,9 +349,9 @@ namespace Verifier18
                     {
                         if (Dnodi[forNext].type == "C")
                         {
-                            Console.WriteLine("Orig " + nd.Orig + " DestCUST " + nd.Dest + " Dist " + dist.ToString("F3") + " (" + nd.Dist.ToString("F3") + ") TT " + timeNext.ToString("F3") + " Arr " + (tempoArrNd).ToString("F3") + " (" + (Math.Max(nd.Rel, chec + timeNext)).ToString("F3") + ")  Depart " + (tempoArrNd + nd.ST).ToString("F3") + " UsedBatt " + ub.ToString("F3") + " BattArr " + nd.ArrBDest.ToString("F3") + " BattOrig " + (nd.ArrBDest + ub).ToString("F3") + " LoadDest " + nd.ArrLDest.ToString("F3") + " Dem " + nd.DemDest);
+                            Console.WriteLine("Orig " + nd.Orig + " DestCUST " + nd.Dest + " Dist " + dist.ToString("F3") + " (" + nd.Dist.ToString("F3") + ") TT " + timeNext.ToString("F3") + " Arr " + (tempoArrNd).ToString("F3") + " (" + (Math.Max(nd.Rel, chec + timeNext)).ToString("F3") + ")  Depart " + (tempoArrNd + serv).ToString("F3") + " UsedBatt " + ub.ToString("F3") + " BattArr " + nd.ArrBDest.ToString("F3") + " BattOrig " + (nd.ArrBDest + ub).ToString("F3") + " LoadDest " + nd.ArrLDest.ToString("F3") + " Dem " + nd.DemDest);
 
-                            chec = tempoArrNd + nd.ST;
+                            chec = tempoArrNd + serv;
                         }
 
                         if (Dnodi[forNext].type == "S")

@@ -63,6 +63,10 @@ namespace Verifier18.Tests
             string output = Run(Instance, Solution);
             Assert.Contains("Vehicle 1 \nRoute Vehicle 1 ok\nVehicle 2 \nRoute Vehicle 2 ok\n", output);
             Assert.DoesNotContain("Error", output);
+            // An unused vehicle before a used one: the later vehicles are still checked and costed.
+            output = Run(Changed(Instance, "100 2 10", "100 3 10"), Changed(Solution, "\n1;", "\n3;"));
+            Assert.Contains("Vehicle 1 not  used ...Route Vehicle 1 ok\nVehicle 2 \nRoute Vehicle 2 ok\nVehicle 3 \nRoute Vehicle 3 ok\n", output);
+            Assert.EndsWith("\nComputed Obj 104.000 (104.000)\n", output);
         }
 
         [Theory]
@@ -70,8 +74,8 @@ namespace Verifier18.Tests
         [InlineData(false, "1;0;1;5;", "1;0;1;6;", "Error vehicle 1 distance between 0 and 1 (5 6)")]
         [InlineData(false, "0;0;30;8;", "0;0;31;8;", "Error vehicle 1 arrival time between 4 and 0")]
         [InlineData(true, "1 3 12 0 20", "1 3 12 0 4", "Error vehicle 1 time window violated in node 1")]
-        [InlineData(false, "12;3;5;15;", "12;3;5;16;", "Error vehicle 1 battery between 0 and 1")]
-        [InlineData(false, "12;3;5;15;3;", "12;3;5;15;2;", "Error vehicle 1 load between 0 and 1")]
+        [InlineData(false, "0;3;5;15;", "0;3;5;16;", "Error vehicle 1 battery between 0 and 1")]
+        [InlineData(false, "0;3;5;15;3;", "0;3;5;15;2;", "Error vehicle 1 load between 0 and 1")]
         [InlineData(false, "22;10;0;2;", "22;10;0;6;", "Error vehicle 1 recharge between 1 and 4")]
         [InlineData(true, "100 2 10", "25 2 10", "Error vehicle 1 max time between 4 and 0")]
         public void EachBrokenRuleIsReportedAndRouteIsNotOk(bool inInstance, string from, string to, string error)
