@@ -170,9 +170,9 @@ namespace Verifier18
 
             //Read solution 
             Routes = new List<SolNode>[NumV];
-            for (int vheIndex = 0; vheIndex < NumV; vheIndex++)
+            for (int vehIndex = 0; vehIndex < NumV; vehIndex++)
             {
-                Routes[vheIndex] = new List<SolNode>();
+                Routes[vehIndex] = new List<SolNode>();
             }
 
 
@@ -548,7 +548,7 @@ namespace Verifier18
             string[] righe = File.ReadAllLines(nomeFile);
 
             char[] delimiterChars = { '\t', ';', ' ', '/' };
-            int contaa = 0;
+            int headerLinesRead = 0;
 
             foreach (string line in righe)
             {
@@ -558,7 +558,7 @@ namespace Verifier18
                 // The solution file must start with an Obj line, a Time line and the exact
                 // 14-column header in this order; any mismatch stops reading, leaving the routes
                 // partly or fully empty.
-                switch (contaa)
+                switch (headerLinesRead)
                 {
                     case 0:
                         //read objective function value, e.g., Obj; 706
@@ -571,7 +571,7 @@ namespace Verifier18
                             // Commas are turned into points so values written with a decimal comma
                             // also parse under the invariant culture.
                             Obj = Double.Parse(lineFragments[1].Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-                            contaa++;
+                            headerLinesRead++;
                         }
                         break;
                     case 1:
@@ -581,7 +581,7 @@ namespace Verifier18
                                 Console.WriteLine("Error Time line in {0}", nomeFile);
                                 return;
                             }
-                            contaa++;
+                            headerLinesRead++;
                         }
                         break;
                     case 2:
@@ -591,12 +591,12 @@ namespace Verifier18
                                 Console.WriteLine("Error Header line in {0}", nomeFile);
                                 return;
                             }
-                            contaa++;
+                            headerLinesRead++;
                         }
                         break;
                     default:
                         {
-                            if (contaa < 3)
+                            if (headerLinesRead < 3)
                             {
                                 Console.WriteLine("Error missing some initial lines in {0}", nomeFile);
                                 return;
