@@ -191,7 +191,7 @@ namespace Verifier18
             double dis;
             double chec = 0;
             double cur_bat;
-            int o, d;
+            int o;
             double serv = 0;
             double rece = 0;
             int load;
@@ -212,7 +212,7 @@ namespace Verifier18
                 // between them arbitrary.
                 List<SolNode> NodiRoute = Routes[k].OrderBy(e => e.ArrTDest).ToList();
 
-                if (NodiRoute.Count() == 0)
+                if (NodiRoute.Count == 0)
                 {
                     Console.Write("Vehicle " + (k + 1) + " not  used ...");
                     continue;
@@ -349,7 +349,7 @@ namespace Verifier18
                     {
                         if (Dnodi[forNext].type == "C")
                         {
-                            Console.WriteLine("Orig " + nd.Orig + " DestCUST " + nd.Dest + " Dist " + dist.ToString("F3") + " (" + nd.Dist.ToString("F3") + ") TT " + timeNext.ToString("F3") + " Arr " + (tempoArrNd).ToString("F3") + " (" + (Math.Max(nd.Rel, chec + timeNext)).ToString("F3") + ")  Depart " + (tempoArrNd + serv).ToString("F3") + " UsedBatt " + ub.ToString("F3") + " BattArr " + nd.ArrBDest.ToString("F3") + " BattOrig " + (nd.ArrBDest + ub).ToString("F3") + " LoadDest " + nd.ArrLDest.ToString("F3") + " Dem " + nd.DemDest);
+                            Console.WriteLine("Orig " + nd.Orig + " DestCUST " + nd.Dest + " Dist " + dist.ToString("F3") + " (" + nd.Dist.ToString("F3") + ") TT " + timeNext.ToString("F3") + " Arr " + tempoArrNd.ToString("F3") + " (" + Math.Max(nd.Rel, chec + timeNext).ToString("F3") + ")  Depart " + (tempoArrNd + serv).ToString("F3") + " UsedBatt " + ub.ToString("F3") + " BattArr " + nd.ArrBDest.ToString("F3") + " BattOrig " + (nd.ArrBDest + ub).ToString("F3") + " LoadDest " + nd.ArrLDest.ToString("F3") + " Dem " + nd.DemDest);
 
                             chec = tempoArrNd + serv;
                         }
@@ -436,9 +436,7 @@ namespace Verifier18
                 // Fields may be separated by tab, semicolon, space or slash, and empty fields are
                 // dropped, so repeated separators count as one.
                 lineFragments = line.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
-                string tmplwrd = lineFragments[0];
-
-                switch (tmplwrd)
+                switch (lineFragments[0])
                 {
                     case "NODES":
                         // The keyword line sets the current section and resets its counter;
